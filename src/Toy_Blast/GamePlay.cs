@@ -617,7 +617,7 @@ namespace Toy_Blast
 				_power_description[4] = "Tap any cube to#change it's color!";
 				if (!isCreateIce)
 				{
-					_ice_create = new Xml_Animation(0, 0, "ice_create", _loop: true, _start_delay: false);
+					_ice_create = new Xml_Animation(0, 0, "ice_create", is_animation_name: true, move_with_matrix: false);
 				}
 				SetPets();
 			}
@@ -680,7 +680,7 @@ namespace Toy_Blast
 				_power_description[4] = "Tap any cube to change#it's color!";
 				if (!isCreateIce)
 				{
-					_ice_create = new Xml_Animation(0, 0, "ice_create", _loop: true, _start_delay: false);
+					_ice_create = new Xml_Animation(0, 0, "ice_create", is_animation_name: true, move_with_matrix: false);
 				}
 				if (screenManager.isWindowsPhone)
 				{
