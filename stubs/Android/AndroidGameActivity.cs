@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 
@@ -47,6 +48,15 @@ namespace Microsoft.Xna.Framework
             readonly AndroidGameActivity activity;
             readonly object touchPanelState;
             readonly MethodInfo addEvent;
+            readonly IntPtr display;
+            const uint Button1Mask = 256;
+
+            [DllImport("libX11.so.6")]
+            static extern IntPtr XOpenDisplay(IntPtr name);
+            [DllImport("libX11.so.6")]
+            static extern IntPtr XDefaultRootWindow(IntPtr display);
+            [DllImport("libX11.so.6")]
+            static extern bool XQueryPointer(IntPtr display, IntPtr window, out IntPtr root, out IntPtr child, out int rootX, out int rootY, out int windowX, out int windowY, out uint buttons);
             bool wasPressed;
             Point lastPoint;
 
@@ -55,30 +65,56 @@ namespace Microsoft.Xna.Framework
                 this.activity = activity;
                 UpdateOrder = int.MinValue;
                 touchPanelState = typeof(GameWindow).GetField("TouchPanelState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game.Window);
+                try
+                {
+                    display = XOpenDisplay(IntPtr.Zero);
+                }
+                catch (DllNotFoundException)
+                {
+                    display = IntPtr.Zero;
+                }
                 addEvent = touchPanelState.GetType().GetMethod("AddEvent", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
             }
 
             public override void Update(GameTime gameTime)
             {
                 activity.RunUiActions();
-                MouseState mouse = Mouse.GetState();
-                bool pressed = mouse.LeftButton == ButtonState.Pressed;
+                // On X11 the pointer is read from the X server, which stays current where no window
+                // manager gives the window the mouse focus (as under Xvfb); elsewhere from MonoGame.
+                Rectangle window = Game.Window.ClientBounds;
+                bool pressed;
+                Point mouse;
+                if (display != IntPtr.Zero && XQueryPointer(display, XDefaultRootWindow(display), out _, out _, out int x, out int y, out _, out _, out uint buttons))
+                {
+                    pressed = (buttons & Button1Mask) != 0;
+                    mouse = new Point(x - window.X, y - window.Y);
+                }
+                else
+                {
+                    MouseState state = Mouse.GetState();
+                    pressed = state.LeftButton == ButtonState.Pressed;
+                    mouse = state.Position;
+                }
+                if (!wasPressed && !new Rectangle(0, 0, window.Width, window.Height).Contains(mouse))
+                {
+                    // A press outside the window is not on the touch screen.
+                    pressed = false;
+                }
                 if (pressed && !wasPressed)
                 {
-                    Touch(TouchLocationState.Pressed, mouse.Position.ToVector2());
+                    Touch(TouchLocationState.Pressed, mouse.ToVector2());
                 }
-                else if (pressed && mouse.Position != lastPoint)
+                else if (pressed && mouse != lastPoint)
                 {
-                    Touch(TouchLocationState.Moved, mouse.Position.ToVector2());
+                    Touch(TouchLocationState.Moved, mouse.ToVector2());
                 }
                 else if (!pressed && wasPressed)
                 {
-                    Touch(TouchLocationState.Released, mouse.Position.ToVector2());
+                    Touch(TouchLocationState.Released, mouse.ToVector2());
                 }
                 wasPressed = pressed;
-                lastPoint = mouse.Position;
+                lastPoint = mouse;
                 // The touch screen is the window: a touch at a window point is at that point of the game.
-                Rectangle window = Game.Window.ClientBounds;
                 if (TouchPanel.DisplayWidth != window.Width || TouchPanel.DisplayHeight != window.Height)
                 {
                     TouchPanel.DisplayWidth = window.Width;
