@@ -1606,6 +1606,8 @@ namespace Shared
             if (isPlayScreen)
             {
                 this.isPlayScreen = false;
+                // As with the close button: the tap that opened the popup must not open it again.
+                this.isTap = false;
                 return;
             }
             this.screenManager.setCurrentScreen(MainPage.Instance, false, false);

@@ -123,7 +123,7 @@ namespace Shared
             base.Update(gameTime);
         }
 
-        void onBackKey()
+        internal void onBackKey()
         {
             if (currentScreen == LevelPage.Instance)
             {

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input.Touch;
+using Plugin.LatestVersion;
 using Shared;
 using Toy_Blast;
 using Xunit;
@@ -18,16 +20,45 @@ namespace Toy_Blast.Tests
     public sealed class GameFixture : IDisposable
     {
         readonly Thread gameThread;
+        readonly StringWriter output = new StringWriter();
+        readonly BlockingCollection<string> answers = new BlockingCollection<string>();
 
         public GameFixture()
         {
             string home = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid());
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
+            // The store lists a newer version, so the map asks once to update.
+            CrossLatestVersion.Current.StoreVersion = "2.0";
+            Console.SetOut(TextWriter.Synchronized(output));
+            Console.SetIn(new AnswerReader(answers));
             gameThread = new Thread(() => new Activity1().PerformCreate(null));
             gameThread.Start();
             SpinWait.SpinUntil(() => Activity1._instance != null, 30000);
             Assert.True(WaitUntil(() => Screen == MainPage.Instance, 600));
+        }
+
+        /// <summary>What the game printed on the console so far.</summary>
+        internal string Output => output.ToString();
+
+        /// <summary>Types a line on the console, as the answer to a dialog.</summary>
+        internal void Answer(string line)
+        {
+            answers.Add(line);
+            Frames(4);
+        }
+
+        sealed class AnswerReader : TextReader
+        {
+            readonly BlockingCollection<string> lines;
+            public AnswerReader(BlockingCollection<string> lines)
+            {
+                this.lines = lines;
+            }
+            public override string ReadLine()
+            {
+                return lines.Take();
+            }
         }
 
         internal ScreenManager Manager => MainPage.Instance.screenManager;
