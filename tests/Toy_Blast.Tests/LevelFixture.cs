@@ -44,7 +44,7 @@ namespace Toy_Blast.Tests
             }
         }
 
-        /// <summary>A board where no two side-by-side cubes match, then the given cells set.</summary>
+        /// <summary>A board of cubes 1 and 2 where no two side by side match, then the given cells set.</summary>
         protected void Board(params (int row, int col, string piece)[] cells)
         {
             game.Run(() =>
@@ -53,7 +53,7 @@ namespace Toy_Blast.Tests
                 {
                     for (int j = 0; j < Level.cols; j++)
                     {
-                        Level._matrix[i, j] = "Move_Block" + ((i + 2 * j) % 4 + 1);
+                        Level._matrix[i, j] = "Move_Block" + ((i + j) % 2 + 1);
                     }
                 }
                 foreach (var cell in cells)
