@@ -61,8 +61,7 @@ namespace Toy_Blast.Tests
             string[] before = game.Run(() => Level._matrix.Cast<string>().ToArray());
             TapCell(4, 4);
             Assert.Equal(24, game.Run(() => Level.moves));
-            Assert.True(game.WaitUntil(() => Level._listOfRotor.Count == 0, 100));
-            string[] after = game.Run(() => Level._matrix.Cast<string>().ToArray());
+            string[] after = BoardWhen(() => Level._listOfRotor.Count == 0);
             for (int k = 0; k < after.Length; k++)
             {
                 Assert.Equal(k / 9 == 4 ? "" : before[k], after[k]);
@@ -77,13 +76,13 @@ namespace Toy_Blast.Tests
             StartLevel(2);
             Board((4, 4, "Move_Bomb_Blast"), (5, 5, "Move_Col_Blast"));
             TapCell(4, 4);
-            Assert.True(game.WaitUntil(() => Level._listOfRotor.Count == 0, 100));
+            string[] board = BoardWhen(() => Level._listOfRotor.Count == 0);
             for (int i = 0; i < 9; i++)
             {
-                Assert.Equal("", Cell(i, 5));
+                Assert.Equal("", board[i * 9 + 5]);
             }
-            Assert.Equal("", Cell(3, 3));
-            Assert.NotEqual("", Cell(3, 2));
+            Assert.Equal("", board[3 * 9 + 3]);
+            Assert.NotEqual("", board[3 * 9 + 2]);
         }
 
         [Fact]

@@ -78,6 +78,18 @@ namespace Toy_Blast.Tests
             Assert.True(game.WaitUntil(() => Level.canDetectTouch && Level._list_of_new_created_blocks.Count == 0, 400));
         }
 
+        /// <summary>The board's cells, row by row, in the first frame the condition holds.</summary>
+        protected string[] BoardWhen(System.Func<bool> condition)
+        {
+            string[] board = null;
+            Assert.True(game.WaitUntil(() =>
+            {
+                board = condition() ? Level._matrix.Cast<string>().ToArray() : null;
+                return board != null;
+            }, 200));
+            return board;
+        }
+
         protected int[] Goals()
         {
             return game.Run(() => Level._list_of_target.Select(target => target.count).ToArray());
