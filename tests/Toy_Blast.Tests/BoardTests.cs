@@ -35,6 +35,7 @@ namespace Toy_Blast.Tests
             TapCell(0, 1);
             Assert.Equal(24, game.Run(() => Level.moves));
             WaitForTouch();
+            Assert.True(game.WaitUntil(() => Level._listOfCollect.Count == 0, 200));
             Assert.Equal(new[] { 17, 20 }, Goals());
             Assert.True(BoardFull());
         }
