@@ -44,11 +44,8 @@ namespace MonoGame.Extended.TextureAtlases
 {
     public class TextureRegion2D
     {
-        public Texture2D Texture { get; }
-
         public TextureRegion2D(Texture2D texture)
         {
-            Texture = texture;
         }
     }
 }

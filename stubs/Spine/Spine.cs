@@ -1,6 +1,5 @@
 // Stand-in for the Spine runtime, a skeleton animation renderer. Plain: it reads no files and draws
 // nothing; an AnimationState only keeps its time, so the game's spine animations run invisibly.
-using System.IO;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace Spine
@@ -25,8 +24,6 @@ namespace Spine
 
     public class SkeletonData
     {
-        public string Name { get; internal set; }
-        public float Scale { get; internal set; }
     }
 
     public class SkeletonJson
@@ -39,18 +36,16 @@ namespace Spine
 
         public SkeletonData ReadSkeletonData(string path)
         {
-            return new SkeletonData { Name = Path.GetFileNameWithoutExtension(path), Scale = Scale };
+            return new SkeletonData();
         }
     }
 
     public class AnimationState
     {
-        public SkeletonData Data { get; }
         public float Time { get; private set; }
 
         public AnimationState(SkeletonData data)
         {
-            Data = data;
         }
 
         public void Update(float delta)
