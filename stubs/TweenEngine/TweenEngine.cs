@@ -73,18 +73,8 @@ namespace TweenEngine
 
     public abstract class BaseTween
     {
-        float delay;
-        TweenCallback callback;
-
-        protected void SetDelay(float seconds)
-        {
-            delay += seconds;
-        }
-
-        protected void SetCallback(TweenCallback callback)
-        {
-            this.callback = callback;
-        }
+        private protected float delay;
+        private protected TweenCallback callback;
 
         /// <summary>Runs the tween for delta seconds: the time left over once it ended, or -1 while it runs.</summary>
         internal float Step(float delta)
@@ -112,7 +102,29 @@ namespace TweenEngine
         internal abstract bool Targets(object target);
     }
 
-    public sealed class Tween : BaseTween
+    /// <summary>The fluent calls that tweens and timelines share, each returning the tween or timeline itself.</summary>
+    public abstract class BaseTween<T> : BaseTween where T : BaseTween<T>
+    {
+        public T Delay(float seconds)
+        {
+            delay += seconds;
+            return (T)this;
+        }
+
+        public T setCallback(TweenCallback callback)
+        {
+            this.callback = callback;
+            return (T)this;
+        }
+
+        public T start(TweenManager manager)
+        {
+            manager.add(this);
+            return (T)this;
+        }
+    }
+
+    public sealed class Tween : BaseTween<Tween>
     {
         readonly TweenAccessor targetObject;
         readonly int tweenType;
@@ -147,24 +159,6 @@ namespace TweenEngine
             return this;
         }
 
-        public Tween Delay(float seconds)
-        {
-            SetDelay(seconds);
-            return this;
-        }
-
-        public Tween setCallback(TweenCallback callback)
-        {
-            SetCallback(callback);
-            return this;
-        }
-
-        public Tween start(TweenManager manager)
-        {
-            manager.add(this);
-            return this;
-        }
-
         protected override float Advance(float delta)
         {
             if (!started)
@@ -192,7 +186,7 @@ namespace TweenEngine
         }
     }
 
-    public sealed class Timeline : BaseTween
+    public sealed class Timeline : BaseTween<Timeline>
     {
         readonly bool isSequence;
         readonly List<BaseTween> children = new List<BaseTween>();
@@ -246,24 +240,6 @@ namespace TweenEngine
         public Timeline end()
         {
             current = current.parent ?? this;
-            return this;
-        }
-
-        public Timeline Delay(float seconds)
-        {
-            SetDelay(seconds);
-            return this;
-        }
-
-        public Timeline setCallback(TweenCallback callback)
-        {
-            SetCallback(callback);
-            return this;
-        }
-
-        public Timeline start(TweenManager manager)
-        {
-            manager.add(this);
             return this;
         }
 
