@@ -147,6 +147,8 @@ namespace Toy_Blast
                     show_you_win_text = false;
                     showMovesBonusText = true;
                     can_skip_level = true;
+                    // With no moves left no rocket is thrown, so the bonus is over at once.
+                    isRearrangementDone = moves == 0;
                 }
             }
             else if (showMovesBonusText && moves > 0 && IsBoardStill())

@@ -61,6 +61,26 @@ namespace Toy_Blast.Tests
         }
 
         [Fact]
+        public void WinOnTheLastMoveReturnsToTheMapWithoutATap()
+        {
+            StartLevel(1);
+            string help = game.Run(() => Level.help_block_value_string);
+            Board((0, 0, help), (0, 1, help));
+            game.Run(() =>
+            {
+                Level.moves = 1;
+                Level._list_of_target[0]._name = help;
+                Level._list_of_target[0].count = 2;
+                Level._list_of_target[1].count = 0;
+            });
+            TapCell(0, 0);
+            Assert.True(game.WaitUntil(() => game.Screen == LevelPage.Instance, 400));
+            game.Run(() => new DatabaseHelperClass().LoadGameData());
+            Assert.Equal(2, game.Run(() => MainPage.LevelNumber));
+            Assert.Equal(1, game.Run(() => MainPage.Instance.adventure_starList_[0]));
+        }
+
+        [Fact]
         public void WinOnAnOlderLevelOpensNoNewLevel()
         {
             OneGroupFromWinning();
