@@ -98,7 +98,8 @@ namespace Toy_Blast.Code_Files
         {
             Texture2D panel = LevelPage.Instance._textures[0];
             spriteBatch.Draw(screenManager.blank, Rectangle(0, 0, Device_Width, Device_Height), Color.Black * 0.7f);
-            spriteBatch.Draw(panel, Vector2(Device_Width / 2, Device_Height / 2), null, Color.White, 0, Vector2(panel.Width / 2, panel.Height / 2), 0.5f, SpriteEffects.None, 0);
+            // Only the popup art's middle, between its close and Play buttons, stretched over the panel.
+            spriteBatch.Draw(panel, Rectangle(80, 150, 320, 500), Rectangle(0, 220, panel.Width, 540), Color.White);
             spriteBatch.Draw(LevelPage.Instance._textures[10], Vector2(close_button.X, close_button.Y), Color.White);
             DrawCentred(power_names[_selected_power], 220, 0.7f);
             SpriteReader.SpriteFrame frame = GamePlay._sprites["power" + _selected_power];
