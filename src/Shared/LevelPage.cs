@@ -804,7 +804,7 @@ namespace Shared
                 HelpDatabase.UpdatePowerInfo(5, 5, ((collected_star+starCount)%20).ToString(), "");
                 actualLevel = MainPage.LevelNumber;
                 Vector2 Location = _levelPositions[(actualLevel - 1) % 61] + Vector2(0, -((actualLevel - 1) / 61) * 3000);
-                this._icon_move.Location = Location + new Vector2(0, CurrentYCord - 60);
+                this._icon_move.Location = Location + new Vector2(0, -60);
                 Location = _levelPositions[(user_selected_level - 1) % 61] + Vector2(0, -((user_selected_level - 1) / 61) * 3000);
                 this._stars[0].setPosition(Location + new Vector2(-18, CurrentYCord - 8));
                 this._stars[1].setPosition(Location + new Vector2(0, CurrentYCord - 16));
@@ -1508,7 +1508,7 @@ namespace Shared
             this.is_first_time = false;
             // Icon start and end are set to the same point, so the is_first_time arrival check
             // cannot trigger a move here.
-            Location = _levelPositions[(actualLevel - 1) % 61] + Vector2(0, -((actualLevel - 1) / 61) * 3000) + new Vector2(0, CurrentYCord - 60);
+            Location = _levelPositions[(actualLevel - 1) % 61] + Vector2(0, -((actualLevel - 1) / 61) * 3000) + new Vector2(0, -60);
             iconFinal = (Location);
             screenManager.tweenManager.killTarget(_icon_move);
             this._icon_move.Equation = TweenEquations.easeNone;

@@ -1,4 +1,5 @@
 using DBHelper;
+using Microsoft.Xna.Framework;
 using Shared;
 using Xunit;
 
@@ -84,14 +85,15 @@ namespace Toy_Blast.Tests
         public void WinOnAnOlderLevelOpensNoNewLevel()
         {
             OneGroupFromWinning();
-            game.Run(() => MainPage.LevelNumber = 6);
+            game.Run(() => MainPage.LevelNumber = 10);
             TapCell(0, 0);
             Assert.True(game.WaitUntil(() => Level.level_end_state == 1, 200));
             Assert.True(game.WaitUntil(() => Level._listOfJumping.Count > 0, 200));
             game.Tap(240, 400);
             Assert.True(game.WaitUntil(() => game.Screen == LevelPage.Instance, 20));
-            Assert.Equal(6, game.Run(() => MainPage.LevelNumber));
+            Assert.Equal(10, game.Run(() => MainPage.LevelNumber));
             Assert.False(LevelPage.isMaxOpenLevel);
+            Assert.Equal(new Vector2(0, -60), game.MarkerFromLevel(10));
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
@@ -8,6 +10,7 @@ using Microsoft.Xna.Framework.Input.Touch;
 using Plugin.LatestVersion;
 using Shared;
 using Toy_Blast;
+using TweenAccesors;
 using Xunit;
 
 namespace Toy_Blast.Tests
@@ -139,6 +142,13 @@ namespace Toy_Blast.Tests
             Run(() => Manager.setCurrentScreen(MainPage.Instance, false, false));
             Tap(240, 540);
             Assert.Same(LevelPage.Instance, Screen);
+        }
+
+        /// <summary>Where the map's marker stands from the level's button; (0, -60) is right above it.</summary>
+        internal Vector2 MarkerFromLevel(int level)
+        {
+            object Field(string name) => typeof(LevelPage).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(LevelPage.Instance);
+            return Run(() => ((TweenObject)Field("_icon_move")).Location - ((List<Vector2>)Field("_levelPositions"))[level - 1]);
         }
 
         public void Dispose()

@@ -62,6 +62,15 @@ namespace Toy_Blast.Tests
         }
 
         [Fact]
+        public void MarkerStandsAboveTheCurrentLevelAfterTheMapWasScrolled()
+        {
+            MapAt(10);
+            game.Drag(240, 200, 500);
+            game.OpenMap();
+            Assert.Equal(new Vector2(0, -60), game.MarkerFromLevel(10));
+        }
+
+        [Fact]
         public void BoosterTogglesAndOneWithNoneLeftIsBoughtForCoins()
         {
             MapAt(2, 1000, 1, 0, 0);
