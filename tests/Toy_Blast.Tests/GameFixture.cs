@@ -144,11 +144,15 @@ namespace Toy_Blast.Tests
             Assert.Same(LevelPage.Instance, Screen);
         }
 
+        internal static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
         /// <summary>Where the map's marker stands from the level's button; (0, -60) is right above it.</summary>
         internal Vector2 MarkerFromLevel(int level)
         {
-            object Field(string name) => typeof(LevelPage).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(LevelPage.Instance);
-            return Run(() => ((TweenObject)Field("_icon_move")).Location - ((List<Vector2>)Field("_levelPositions"))[level - 1]);
+            return Run(() => Field<TweenObject>(LevelPage.Instance, "_icon_move").Location - Field<List<Vector2>>(LevelPage.Instance, "_levelPositions")[level - 1]);
         }
 
         public void Dispose()

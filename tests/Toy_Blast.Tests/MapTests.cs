@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using DBHelper;
 using Microsoft.Xna.Framework;
 using Shared;
@@ -17,11 +16,6 @@ namespace Toy_Blast.Tests
         public MapTests(GameFixture game)
         {
             this.game = game;
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         /// <summary>The map, with the player at level, coins and boosters (all unlocked when counts are given).</summary>
@@ -44,7 +38,7 @@ namespace Toy_Blast.Tests
         void OpenPopup(float x, float y)
         {
             game.Tap(x, y);
-            Assert.True(game.WaitUntil(() => Field<TweenObject>(LevelPage.Instance, "_tweenObject").Location == Vector2.Zero, 200));
+            Assert.True(game.WaitUntil(() => GameFixture.Field<TweenObject>(LevelPage.Instance, "_tweenObject").Location == Vector2.Zero, 200));
         }
 
         [Fact]
@@ -150,10 +144,10 @@ namespace Toy_Blast.Tests
             MapAt(1, 100);
             game.Run(() => LevelPage.isStarChestOpen = true);
             game.Tap(400, 189);
-            string[] prizes = game.Run(() => Field<string[]>(LevelPage.Instance, "text_reward").ToArray());
+            string[] prizes = game.Run(() => GameFixture.Field<string[]>(LevelPage.Instance, "text_reward").ToArray());
             Assert.Equal("Coin", prizes[0]);
             Assert.NotEqual(prizes[1], prizes[2]);
-            int coins = game.Run(() => Field<int[]>(LevelPage.Instance, "_reward_count")[0]);
+            int coins = game.Run(() => GameFixture.Field<int[]>(LevelPage.Instance, "_reward_count")[0]);
             int before = game.Run(() => MainPage._power_count.Sum() + LevelPage.Instance._power_count.Sum());
             game.Tap(240, 675);
             Assert.False(game.Run(() => LevelPage.isStarChestOpen));
