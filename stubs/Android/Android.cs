@@ -191,17 +191,19 @@ namespace Android.App
             }
         }
 
+        /// <summary>Runs the actions queued before this frame; those queued meanwhile wait for the next one.</summary>
         protected void RunUiActions()
         {
-            while (true)
+            int count;
+            lock (uiActions)
+            {
+                count = uiActions.Count;
+            }
+            for (int i = 0; i < count; i++)
             {
                 Action action;
                 lock (uiActions)
                 {
-                    if (uiActions.Count == 0)
-                    {
-                        return;
-                    }
                     action = uiActions.Dequeue();
                 }
                 action();
