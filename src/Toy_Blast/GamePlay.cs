@@ -13,113 +13,113 @@ namespace Toy_Blast
 	{
 		private void LoadSpine(string _toy_name)
 		{
-			string text = _toy_name;
-			float num = 1f;
+			string file_name = _toy_name;
+			float scale = 1f;
 			if (_toy_name == "jiaose1")
 			{
-				num = 0.68f;
+				scale = 0.68f;
 			}
 			else if (_toy_name == "mmc")
 			{
-				num = 0.35f;
+				scale = 0.35f;
 			}
 			else if (_toy_name == "blue" || _toy_name == "yellow" || _toy_name == "red" || _toy_name == "green" || _toy_name == "orange" || _toy_name == "purple")
 			{
-				num = 0.75f;
+				scale = 0.75f;
 			}
 			else if (_toy_name == "double_rubik_effect")
 			{
-				num = 0.8f;
+				scale = 0.8f;
 			}
 			else if (_toy_name == "logo")
 			{
-				num = 0.75f;
+				scale = 0.75f;
 			}
 			else if (_toy_name == "helperPersonageCat")
 			{
-				num = 0.12f;
+				scale = 0.12f;
 			}
 			else if (_toy_name == "helperPersonageMonkey")
 			{
-				num = 0.1f;
+				scale = 0.1f;
 			}
 			else if (_toy_name == "helperPersonagePenguin")
 			{
-				num = 0.1f;
+				scale = 0.1f;
 			}
 			else if (_toy_name == "helperPersonageRabbit")
 			{
-				num = 0.05f;
+				scale = 0.05f;
 			}
 			else if (_toy_name == "lihe")
 			{
-				num = 0.3f;
+				scale = 0.3f;
 			}
 			else if (_toy_name == "lihe2")
 			{
-				num = 0.2f;
-				text = "lihe";
+				scale = 0.2f;
+				file_name = "lihe";
 			}
 			else if (_toy_name == "lion_ani2")
 			{
-				text = _toy_name.Replace("2", "");
-				num = 0.78f;
+				file_name = _toy_name.Replace("2", "");
+				scale = 0.78f;
 			}
 			else if (_toy_name == "rabbit_ani2")
 			{
-				text = _toy_name.Replace("2", "");
-				num = 0.7f;
+				file_name = _toy_name.Replace("2", "");
+				scale = 0.7f;
 			}
 			else if (_toy_name == "panda_ani2")
 			{
-				text = _toy_name.Replace("2", "");
-				num = 0.77f;
+				file_name = _toy_name.Replace("2", "");
+				scale = 0.77f;
 			}
 			else if (_toy_name == "soodal_ani2")
 			{
-				text = _toy_name.Replace("2", "");
-				num = 0.9f;
+				file_name = _toy_name.Replace("2", "");
+				scale = 0.9f;
 			}
 			else if (_toy_name == "lion_ani3")
 			{
-				text = _toy_name.Replace("3", "");
-				num = 0.70199996f;
+				file_name = _toy_name.Replace("3", "");
+				scale = 0.70199996f;
 			}
 			else if (_toy_name == "rabbit_ani3")
 			{
-				text = _toy_name.Replace("3", "");
-				num = 0.63f;
+				file_name = _toy_name.Replace("3", "");
+				scale = 0.63f;
 			}
 			else if (_toy_name == "panda_ani3")
 			{
-				text = _toy_name.Replace("3", "");
-				num = 0.69299996f;
+				file_name = _toy_name.Replace("3", "");
+				scale = 0.69299996f;
 			}
 			else if (_toy_name == "soodal_ani3")
 			{
-				text = _toy_name.Replace("3", "");
-				num = 0.80999994f;
+				file_name = _toy_name.Replace("3", "");
+				scale = 0.80999994f;
 			}
 			else if (_toy_name == "js_6402")
 			{
-				num = 0.8f;
-				text = "js_640";
+				scale = 0.8f;
+				file_name = "js_640";
 			}
 			else if (_toy_name == "ui_tuto_hand")
 			{
-				num = 1.5f;
+				scale = 1.5f;
 			}
 			string path = "";
-			// Some keys share an asset: text holds the file name, while the key keeps _toy_name,
+			// Some keys share an asset: file_name holds the file name, while the key keeps _toy_name,
 			// so the same atlas can be loaded at another scale.
-			Atlas atlas = new Atlas(path + text + ".atlas", new XnaTextureLoader(Instance.screenManager.GraphicsDevice));
+			Atlas atlas = new Atlas(path + file_name + ".atlas", new XnaTextureLoader(Instance.screenManager.GraphicsDevice));
 			SkeletonData skeletonData = new SkeletonJson(new Atlas[1]
 			{
 				atlas
 			})
 			{
-				Scale = num
-			}.ReadSkeletonData(path + text + ".json");
+				Scale = scale
+			}.ReadSkeletonData(path + file_name + ".json");
 			// Dictionary.Add throws if the same name is loaded twice.
 			_skeletonData.Add(_toy_name, skeletonData);
 		}
@@ -134,7 +134,7 @@ namespace Toy_Blast
 
 		private void UpdateBackground()
 		{
-			int[] array = new int[64]
+			int[] levels_per_world = new int[64]
 			{
 				25,
 				30,
@@ -201,13 +201,13 @@ namespace Toy_Blast
 				11,
 				23
 			};
-			int num = 0;
-			for (int i = 0; i < array.Length; i++)
+			int total = 0;
+			for (int i = 0; i < levels_per_world.Length; i++)
 			{
 				// This walks the cumulative level counts per world until the running total reaches
 				// levelNumber. Example: level 40 passes 25 (total 25), then 30 (total 55); at i =
 				// 2 it stops and picks Background_1.
-				if (levelNumber <= num)
+				if (levelNumber <= total)
 				{
 					// The check runs before the add, so i - 1 is the world that just covered the
 					// level; the index wraps over five background images. For levelNumber 0 or
@@ -215,7 +215,7 @@ namespace Toy_Blast
 					Load_BackGround("Background_" + (i - 1) % 5 + ".jpg");
 					break;
 				}
-				num += array[i];
+				total += levels_per_world[i];
 			}
 			// calCulateLevel is the level number within the world, using a fixed block of 48
 			// levels per world, not the counts in the table above.
@@ -374,59 +374,59 @@ namespace Toy_Blast
 				{
 					listOfMovingScore[n].Update();
 				}
-				for (int num = 0; num < _list_of_tick.Count; num++)
+				for (int i = 0; i < _list_of_tick.Count; i++)
 				{
-					_list_of_tick[num].Update(num);
+					_list_of_tick[i].Update(i);
 				}
-				for (int num2 = 0; num2 < _listOfSpineAnimations.Count; num2++)
+				for (int i = 0; i < _listOfSpineAnimations.Count; i++)
 				{
-					_listOfSpineAnimations[num2].UpdateForList(gameTime);
+					_listOfSpineAnimations[i].UpdateForList(gameTime);
 				}
-				for (int num3 = 0; num3 < _list_Of_Merge_Power.Count; num3++)
+				for (int i = 0; i < _list_Of_Merge_Power.Count; i++)
 				{
-					_list_Of_Merge_Power[num3].Update(num3);
+					_list_Of_Merge_Power[i].Update(i);
 				}
-				for (int num4 = 0; num4 < _list_of_fixed_items.Count; num4++)
+				for (int i = 0; i < _list_of_fixed_items.Count; i++)
 				{
-					_list_of_fixed_items[num4].Update(num4);
+					_list_of_fixed_items[i].Update(i);
 				}
-				for (int num5 = 0; num5 < teddy_animations.Count; num5++)
+				for (int i = 0; i < teddy_animations.Count; i++)
 				{
-					teddy_animations[num5].Update(num5);
+					teddy_animations[i].Update(i);
 				}
-				for (int num6 = 0; num6 < _list_of_new_created_blocks.Count; num6++)
+				for (int i = 0; i < _list_of_new_created_blocks.Count; i++)
 				{
-					_list_of_new_created_blocks[num6].Update(num6);
+					_list_of_new_created_blocks[i].Update(i);
 					// Removal is done by the block's own Update, which takes its index. The count
 					// is checked after each call so the gap reset and matrix rearrangement happen
 					// once, in the frame the last block finishes.
 					if (_list_of_new_created_blocks.Count == 0)
 					{
-						for (int num7 = 0; num7 < NewBlock._gap.Length; num7++)
+						for (int j = 0; j < NewBlock._gap.Length; j++)
 						{
-							NewBlock._gap[num7] = 0;
+							NewBlock._gap[j] = 0;
 						}
 						ReArrangeMatrix(gameTime);
 						isUpdateTween = false;
 					}
 				}
-				for (int num8 = 0; num8 < items_to_shoot.Count; num8++)
+				for (int i = 0; i < items_to_shoot.Count; i++)
 				{
-					if (items_to_shoot[num8].comlpete.is_finished)
+					if (items_to_shoot[i].comlpete.is_finished)
 					{
-						screenManager.tweenManager.killTarget(items_to_shoot[num8]._position);
-						_Bubble_matrix[items_to_shoot[num8].row, items_to_shoot[num8].col] = true;
-						items_to_shoot.RemoveAt(num8);
-						num8--;
+						screenManager.tweenManager.killTarget(items_to_shoot[i]._position);
+						_Bubble_matrix[items_to_shoot[i].row, items_to_shoot[i].col] = true;
+						items_to_shoot.RemoveAt(i);
+						i--;
 					}
 				}
-				for (int num9 = 0; num9 < _listOfSpecialCreate.Count; num9++)
+				for (int i = 0; i < _listOfSpecialCreate.Count; i++)
 				{
-					_listOfSpecialCreate[num9].Update(num9);
+					_listOfSpecialCreate[i].Update(i);
 				}
-				for (int num10 = 0; num10 < _list_of_color_blast.Count; num10++)
+				for (int i = 0; i < _list_of_color_blast.Count; i++)
 				{
-					_list_of_color_blast[num10].Update(num10);
+					_list_of_color_blast[i].Update(i);
 					// Color_Blast removes itself during Update; when the last one goes the move
 					// index matrix is flagged for rebuild.
 					if (_list_of_color_blast.Count == 0)
@@ -434,31 +434,31 @@ namespace Toy_Blast
 						canSetMoveindexMatrix = true;
 					}
 				}
-				for (int num11 = 0; num11 < _listOfCollect.Count; num11++)
+				for (int i = 0; i < _listOfCollect.Count; i++)
 				{
-					_listOfCollect[num11].Update(num11);
+					_listOfCollect[i].Update(i);
 				}
-				for (int num12 = 0; num12 < _list_of_target.Count; num12++)
+				for (int i = 0; i < _list_of_target.Count; i++)
 				{
-					_list_of_target[num12].Update();
+					_list_of_target[i].Update();
 				}
-				for (int num13 = 0; num13 < _xml_animations.Count; num13++)
+				for (int i = 0; i < _xml_animations.Count; i++)
 				{
-					_xml_animations[num13].Update(num13);
+					_xml_animations[i].Update(i);
 				}
-				for (int num14 = 0; num14 < _xml_animations_to_complete.Count; num14++)
+				for (int i = 0; i < _xml_animations_to_complete.Count; i++)
 				{
-					_xml_animations_to_complete[num14].UpdateForComplete(num14);
+					_xml_animations_to_complete[i].UpdateForComplete(i);
 				}
-				for (int num15 = 0; num15 < _supernova_particle_effects.Count; num15++)
+				for (int i = 0; i < _supernova_particle_effects.Count; i++)
 				{
-					_supernova_particle_effects[num15].Update(gameTime, num15);
+					_supernova_particle_effects[i].Update(gameTime, i);
 				}
 				if (is_all_blast)
 				{
-					for (int num16 = 0; num16 < _listOfMatchedBlock.Count; num16++)
+					for (int i = 0; i < _listOfMatchedBlock.Count; i++)
 					{
-						_listOfMatchedBlock[num16].Update(num16);
+						_listOfMatchedBlock[i].Update(i);
 						// The flags are cleared only in the frame the last matched block removes
 						// itself, and only while is_all_blast is set.
 						if (_listOfMatchedBlock.Count == 0)
@@ -511,9 +511,9 @@ namespace Toy_Blast
 					}
 				}
 			}
-			for (int num17 = 0; num17 < _listOfJumping.Count; num17++)
+			for (int i = 0; i < _listOfJumping.Count; i++)
 			{
-				_listOfJumping[num17].Update();
+				_listOfJumping[i].Update();
 				// Jumping objects remove themselves in Update. The rearrangement is marked done in
 				// the frame the list becomes empty; canFinalTry also blocks going further.
 				if (_listOfJumping.Count == 0)
@@ -536,15 +536,15 @@ namespace Toy_Blast
 				screenManager.tweenManager.killTarget(_crystal_star);
 				screenManager.tweenManager.killTarget(_tweenObject);
 				isCrystalChange = false;
-				for (int num18 = 0; num18 < rows; num18++)
+				for (int i = 0; i < rows; i++)
 				{
-					for (int num19 = 0; num19 < cols; num19++)
+					for (int j = 0; j < cols; j++)
 					{
-						if (_crystal_animation[num18, num19] != "")
+						if (_crystal_animation[i, j] != "")
 						{
-							_matrix[num18, num19] = _crystal_animation[num18, num19];
+							_matrix[i, j] = _crystal_animation[i, j];
 						}
-						_crystal_animation[num18, num19] = "";
+						_crystal_animation[i, j] = "";
 					}
 				}
 				// The board is finalised here only if no other pending work would call
@@ -556,9 +556,9 @@ namespace Toy_Blast
 			}
 			ReArrangeMentDone();
 			GameStatus();
-			for (int num20 = 0; num20 < line_Bullets.Count; num20++)
+			for (int i = 0; i < line_Bullets.Count; i++)
 			{
-				line_Bullets[num20].Shooting(gameTime);
+				line_Bullets[i].Shooting(gameTime);
 			}
 			if (showMovesBonusText || show_you_win_text)
 			{
@@ -584,21 +584,21 @@ namespace Toy_Blast
 				upperGap = BackStoneGem5BothChain + (410 - rows * imageHeight) / 2;
 				bar_total_width = _assets[24].Width;
 				moves_bonus_position = Vector2(190f, 110f);
-				for (int num = 0; num < _list_of_target.Count; num++)
+				for (int i = 0; i < _list_of_target.Count; i++)
 				{
-					switch (num)
+					switch (i)
 					{
 					case 0:
-						_list_of_target[num].position = Vector2(48f, 220f);
+						_list_of_target[i].position = Vector2(48f, 220f);
 						break;
 					case 1:
-						_list_of_target[num].position = Vector2(107f, 220f);
+						_list_of_target[i].position = Vector2(107f, 220f);
 						break;
 					case 2:
-						_list_of_target[num].position = Vector2(48f, 265f);
+						_list_of_target[i].position = Vector2(48f, 265f);
 						break;
 					case 3:
-						_list_of_target[num].position = Vector2(107f, 265f);
+						_list_of_target[i].position = Vector2(107f, 265f);
 						break;
 					}
 				}
@@ -637,36 +637,36 @@ namespace Toy_Blast
 				moves_bonus_position = Vector2(Device_Width / 2, Device_Height / 2);
 				// The target icons are centred around x = 170, then nudged by count. With 4
 				// targets the spacing also shrinks from 50 to 45.
-				float num2 = (float)(170 + (HorizontalGem - 75 * _list_of_target.Count) / 2);
-				float num3 = 50f;
+				float target_x = (float)(170 + (HorizontalGem - 75 * _list_of_target.Count) / 2);
+				float target_spacing = 50f;
 				if (_list_of_target.Count == 4)
 				{
-					num2 += 30f;
-					num3 = 45f;
+					target_x += 30f;
+					target_spacing = 45f;
 				}
 				else if (_list_of_target.Count == 3)
 				{
-					num2 += 12.5f;
+					target_x += 12.5f;
 				}
 				else if (_list_of_target.Count == 1)
 				{
-					num2 -= 15f;
+					target_x -= 15f;
 				}
 				for (int i = 0; i < _list_of_target.Count; i++)
 				{
 					switch (i)
 					{
 					case 0:
-						_list_of_target[i].position = Vector2(num2 + 0f * num3, 60f);
+						_list_of_target[i].position = Vector2(target_x + 0f * target_spacing, 60f);
 						break;
 					case 1:
-						_list_of_target[i].position = Vector2(num2 + 1f * num3, 60f);
+						_list_of_target[i].position = Vector2(target_x + 1f * target_spacing, 60f);
 						break;
 					case 2:
-						_list_of_target[i].position = Vector2(num2 + 2f * num3, 60f);
+						_list_of_target[i].position = Vector2(target_x + 2f * target_spacing, 60f);
 						break;
 					case 3:
-						_list_of_target[i].position = Vector2(num2 + 3f * num3, 60f);
+						_list_of_target[i].position = Vector2(target_x + 3f * target_spacing, 60f);
 						break;
 					}
 				}
@@ -861,11 +861,11 @@ namespace Toy_Blast
 					{
 						continue;
 					}
-					int width2 = (int)((float)SpriteArray[18].Width * 0.6f);
+					int width = (int)((float)SpriteArray[18].Width * 0.6f);
 					int height = (int)((float)SpriteArray[18].Height * 0.6f);
 					// This is the free-power button, which starts a rewarded video. The same
 					// rectangle is used in both orientations.
-					if (screenManager.checkPoints(Vector2(473 - width2 / 2 + x_shift, 705 - height / 2 + y_shift), width2, height))
+					if (screenManager.checkPoints(Vector2(473 - width / 2 + x_shift, 705 - height / 2 + y_shift), width, height))
 					{
 						ScreenManager.free_coins = true;
 						is_free_power = true;
@@ -880,7 +880,7 @@ namespace Toy_Blast
 							// side in landscape and along the bottom in portrait.
 							for (int k = 0; k < 5; k++)
 							{
-								if (!screenManager.checkPoints(Vector2(705 - width2 / 2, 88 + k * 77 - height / 2 + x_shift), width2, height))
+								if (!screenManager.checkPoints(Vector2(705 - width / 2, 88 + k * 77 - height / 2 + x_shift), width, height))
 								{
 									continue;
 								}
@@ -920,7 +920,7 @@ namespace Toy_Blast
 						{
 							for (int l = 0; l < 5; l++)
 							{
-								if (!screenManager.checkPoints(Vector2(88 + l * 77 - width2 / 2 + x_shift, 705 - height / 2 + y_shift), width2, height))
+								if (!screenManager.checkPoints(Vector2(88 + l * 77 - width / 2 + x_shift, 705 - height / 2 + y_shift), width, height))
 								{
 									continue;
 								}
@@ -963,19 +963,19 @@ namespace Toy_Blast
 						int count = block_indexes.Count;
 						// The colour choices are centred: each is 61 wide with a 6 gap, 67 in all.
 						// Example: 3 choices on a 480 screen start at (480 - 195) / 2 = 142.
-						int num = (Device_Width - (61 * count + 6 * (count - 1))) / 2;
+						int start_x = (Device_Width - (61 * count + 6 * (count - 1))) / 2;
 						for (int m = 0; m < count; m++)
 						{
-							if (!screenManager.checkPoints(Rectangle(num + m * 67, 672, 61, 66)))
+							if (!screenManager.checkPoints(Rectangle(start_x + m * 67, 672, 61, 66)))
 							{
 								continue;
 							}
-							string text = _matrix[color_cube_row, color_cube_col];
+							string piece = _matrix[color_cube_row, color_cube_col];
 							// The colour is the last character of the piece name. Replace swaps
 							// every occurrence of that character before the new colour is added.
-							string text2 = text[text.Length - 1] + "" ?? "";
+							string colour = piece[piece.Length - 1] + "" ?? "";
 							AudioManager.PlaySound("ring");
-							_matrix[color_cube_row, color_cube_col] = text.Replace(text2, "") + block_indexes[m];
+							_matrix[color_cube_row, color_cube_col] = piece.Replace(colour, "") + block_indexes[m];
 							power_selected = -1;
 							is_cube_color_change = false;
 							_power_description[4] = "Tap any cube to change#it's color!";
@@ -989,45 +989,45 @@ namespace Toy_Blast
 						}
 						continue;
 					}
-					for (int n = 0; n < rows; n++)
+					for (int i = 0; i < rows; i++)
 					{
-						for (int num2 = 0; num2 < cols; num2++)
+						for (int j = 0; j < cols; j++)
 						{
-							if (!screenManager.checkPoints(Rectangle(leftGap + num2 * imageWidth, upperGap + n * imageHeight, imageWidth, imageHeight)))
+							if (!screenManager.checkPoints(Rectangle(leftGap + j * imageWidth, upperGap + i * imageHeight, imageWidth, imageHeight)))
 							{
 								continue;
 							}
 							if (_DrawHelp)
 							{
-								if (power_selected == 0 && n == 4 && num2 == 4)
+								if (power_selected == 0 && i == 4 && j == 4)
 								{
 									_DrawHelp = false;
-									Power_Action(n, num2);
+									Power_Action(i, j);
 								}
-								else if (power_selected == 1 && n == 4)
+								else if (power_selected == 1 && i == 4)
 								{
 									_DrawHelp = false;
-									Power_Action(n, num2);
+									Power_Action(i, j);
 								}
-								else if (power_selected == 2 && n == 4 && num2 == 4)
+								else if (power_selected == 2 && i == 4 && j == 4)
 								{
 									_DrawHelp = false;
-									Power_Action(n, num2);
+									Power_Action(i, j);
 								}
-								else if (power_selected == 3 && n == 3 && num2 == 4)
+								else if (power_selected == 3 && i == 3 && j == 4)
 								{
 									_DrawHelp = false;
-									Power_Action(n, num2);
+									Power_Action(i, j);
 								}
-								else if (power_selected == 4 && n == 4 && num2 == 4)
+								else if (power_selected == 4 && i == 4 && j == 4)
 								{
 									_DrawHelp = false;
-									Power_Action(n, num2);
+									Power_Action(i, j);
 								}
 							}
 							else
 							{
-								Power_Action(n, num2);
+								Power_Action(i, j);
 							}
 							break;
 						}
@@ -1045,14 +1045,14 @@ namespace Toy_Blast
 
 		private void Print_Border()
 		{
-			string value3 = "";
+			string border = "";
 			for (int i = 0; i < rows; i++)
 			{
 				for (int j = 0; j < cols; j++)
 				{
 					if (borderMatrix_above[i, j] != "None")
 					{
-						value3 = value3 + i + "," + j + "," + borderMatrix_above[i, j] + "#";
+						border = border + i + "," + j + "," + borderMatrix_above[i, j] + "#";
 					}
 				}
 			}
