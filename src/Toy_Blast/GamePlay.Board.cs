@@ -115,14 +115,12 @@ namespace Toy_Blast
         bool is_cube_color_change;
         bool is_rocket_tool;
         float scale_for_orientation;
-        int BackStoneGem5BothChain;
+        int landscapeBoardTop;
         int bar_total_width;
         Vector2 moves_bonus_position;
         float bar_start_x;
         Point[] _star_xy = new Point[3];
         string[] _power_description = new string[5];
-        int HorizontalGem = 480;
-        int VerticalGem = 800;
         float bottom_powers_down_shift;
         int[] _intersect_xy = new int[3];
         Rectangle _boardRectangle;
@@ -230,8 +228,6 @@ namespace Toy_Blast
 
         public override void Initialize()
         {
-            HorizontalGem = Device_Width;
-            VerticalGem = Device_Height;
             panda_game = new SpineAnimation(Vector2(60, 60), "panda_ani2", 0, 0, true);
             panda_game_goal = new SpineAnimation(Vector2(240, 300), "panda_ani3", 0, 0, true);
             caterpiller = new SpineAnimation(Vector2(240, 760), "mmc", 0, 0, true);

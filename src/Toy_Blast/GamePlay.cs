@@ -581,7 +581,7 @@ namespace Toy_Blast
 				// The board is centred on an 800-wide landscape screen. Example: 9 columns of 45
 				// gives (800 - 405) / 2 = 197.
 				leftGap = (800 - cols * imageWidth) / 2;
-				upperGap = BackStoneGem5BothChain + (410 - rows * imageHeight) / 2;
+				upperGap = landscapeBoardTop + (410 - rows * imageHeight) / 2;
 				bar_total_width = _assets[24].Width;
 				moves_bonus_position = Vector2(190f, 110f);
 				for (int i = 0; i < _list_of_target.Count; i++)
@@ -627,7 +627,7 @@ namespace Toy_Blast
 				bar_start_x = 153f;
 				imageWidth = 50;
 				imageHeight = 50;
-				leftGap = (480 - cols * imageWidth) / 2;
+				leftGap = (Device_Width - cols * imageWidth) / 2;
 				upperGap = (Device_Height - imageHeight * rows) / 2;
 				scale_for_orientation = 1.02f;
 				JumpingMatrixObjects.shoot_position = Vector2(425f, 65f);
@@ -637,7 +637,7 @@ namespace Toy_Blast
 				moves_bonus_position = Vector2(Device_Width / 2, Device_Height / 2);
 				// The target icons are centred around x = 170, then nudged by count. With 4
 				// targets the spacing also shrinks from 50 to 45.
-				float target_x = (float)(170 + (HorizontalGem - 75 * _list_of_target.Count) / 2);
+				float target_x = (float)(170 + (Device_Width - 75 * _list_of_target.Count) / 2);
 				float target_spacing = 50f;
 				if (_list_of_target.Count == 4)
 				{
@@ -693,8 +693,8 @@ namespace Toy_Blast
 				SetPets();
 			}
 			_intersect_xy[0] = 240;
-			_intersect_xy[1] = HorizontalGem;
-			_intersect_xy[2] = VerticalGem;
+			_intersect_xy[1] = Device_Width;
+			_intersect_xy[2] = Device_Height;
 			_boardRectangle = Rectangle(leftGap, upperGap, imageWidth * cols, imageHeight * rows);
 			for (int j = 0; j < _listOfBowling.Count; j++)
 			{
