@@ -312,8 +312,8 @@ namespace Toy_Blast
 							// Row and column come from the pixel position minus the board offsets,
 							// divided by the cell size. Example: Y = 300, upperGap = 100,
 							// imageHeight = 50 gives row 4.
-							int row = (int)(_list_of_swap_elements[i]._image.getPosition().Y - (float)upperGap) / imageHeight;
-							int col = (int)(_list_of_swap_elements[i]._image.getPosition().X - (float)leftGap) / imageWidth;
+							int row = (int)(_list_of_swap_elements[i]._image.getPosition().Y - upperGap) / imageHeight;
+							int col = (int)(_list_of_swap_elements[i]._image.getPosition().X - leftGap) / imageWidth;
 							_matrix[row, col] = _list_of_swap_elements[i]._image._imageName;
 							_bombMovesMatrix[row, col] = _list_of_swap_elements[i].bomb_count;
 							// The index is stepped back after RemoveAt so the element that slides
@@ -637,7 +637,7 @@ namespace Toy_Blast
 				moves_bonus_position = Vector2(Device_Width / 2, Device_Height / 2);
 				// The target icons are centred around x = 170, then nudged by count. With 4
 				// targets the spacing also shrinks from 50 to 45.
-				float target_x = (float)(170 + (Device_Width - 75 * _list_of_target.Count) / 2);
+				float target_x = 170 + (Device_Width - 75 * _list_of_target.Count) / 2;
 				float target_spacing = 50f;
 				if (_list_of_target.Count == 4)
 				{
@@ -754,7 +754,7 @@ namespace Toy_Blast
 				}
 				if (isDrawHelp)
 				{
-					int width = (int)((float)SpriteArray[5].Width * help_box_scale);
+					int width = (int)(SpriteArray[5].Width * help_box_scale);
 					if (screenManager.checkPoints(Rectangle(xHelp + (width - (int)(251f * help_box_scale)) / 2, yHelp + text_area_box_height, (int)(251f * help_box_scale), (int)(90f * help_box_scale))))
 					{
 						_DrawHelp = false;
@@ -796,7 +796,7 @@ namespace Toy_Blast
 						{
 							// Help step 7 accepts only the help piece inside rows 2 to 4 and
 							// columns 3 to 5.
-							if (!(_matrix[previousRow, previousCol] == help_block_value_string) || (previousRow != 4 || previousCol != 3) && (previousRow != 4 || previousCol != 4) && (previousRow != 4 || previousCol != 5) && (previousRow != 3 || previousCol != 3) && (previousRow != 3 || previousCol != 4) && (previousRow != 3 || previousCol != 5) && (previousRow != 2 || previousCol != 3) && (previousRow != 2 || previousCol != 4) && (previousRow != 2 || previousCol != 5))
+							if (_matrix[previousRow, previousCol] != help_block_value_string || (previousRow != 4 || previousCol != 3) && (previousRow != 4 || previousCol != 4) && (previousRow != 4 || previousCol != 5) && (previousRow != 3 || previousCol != 3) && (previousRow != 3 || previousCol != 4) && (previousRow != 3 || previousCol != 5) && (previousRow != 2 || previousCol != 3) && (previousRow != 2 || previousCol != 4) && (previousRow != 2 || previousCol != 5))
 							{
 								break;
 							}
@@ -820,7 +820,7 @@ namespace Toy_Blast
 						}
 						else
 						{
-							if (!(_matrix[previousRow, previousCol] == help_block_value_string))
+							if (_matrix[previousRow, previousCol] != help_block_value_string)
 							{
 								break;
 							}
@@ -835,7 +835,7 @@ namespace Toy_Blast
 					{
 						GemsMatching(previousRow, previousCol, _matrix[previousRow, previousCol]);
 					}
-					else if (_matrix[previousRow, previousCol].Contains("Blast") && (_matrix[previousRow, previousCol][0] + "" ?? "") == "M")
+					else if (_matrix[previousRow, previousCol].Contains("Blast") && _matrix[previousRow, previousCol][0] == 'M')
 					{
 						AudioManager.PlaySound("power_select");
 						canDetectTouch = false;
@@ -861,8 +861,8 @@ namespace Toy_Blast
 					{
 						continue;
 					}
-					int width = (int)((float)SpriteArray[18].Width * 0.6f);
-					int height = (int)((float)SpriteArray[18].Height * 0.6f);
+					int width = (int)(SpriteArray[18].Width * 0.6f);
+					int height = (int)(SpriteArray[18].Height * 0.6f);
 					// This is the free-power button, which starts a rewarded video. The same
 					// rectangle is used in both orientations.
 					if (screenManager.checkPoints(Vector2(473 - width / 2 + x_shift, 705 - height / 2 + y_shift), width, height))
@@ -973,7 +973,7 @@ namespace Toy_Blast
 							string piece = _matrix[color_cube_row, color_cube_col];
 							// The colour is the last character of the piece name. Replace swaps
 							// every occurrence of that character before the new colour is added.
-							string colour = piece[piece.Length - 1] + "" ?? "";
+							string colour = piece[piece.Length - 1] + "";
 							AudioManager.PlaySound("ring");
 							_matrix[color_cube_row, color_cube_col] = piece.Replace(colour, "") + block_indexes[m];
 							power_selected = -1;
@@ -1101,11 +1101,11 @@ namespace Toy_Blast
 					{
 						// The colour blast flies from the power button position. The colour is the
 						// last character of the tapped cube's name.
-						_list_of_color_blast.Add(new Color_Blast(Vector2(705f, 88 + power_selected * 77), i, j, _matrix[i, j][_matrix[i, j].Length - 1] + "" ?? "", 0f, _is_power: false));
+						_list_of_color_blast.Add(new Color_Blast(Vector2(705f, 88 + power_selected * 77), i, j, _matrix[i, j][_matrix[i, j].Length - 1] + "", 0f, _is_power: false));
 					}
 					else
 					{
-						_list_of_color_blast.Add(new Color_Blast(Vector2(88 + power_selected * 77 + x_shift, 705f + y_shift), i, j, _matrix[i, j][_matrix[i, j].Length - 1] + "" ?? "", 0f, _is_power: false));
+						_list_of_color_blast.Add(new Color_Blast(Vector2(88 + power_selected * 77 + x_shift, 705f + y_shift), i, j, _matrix[i, j][_matrix[i, j].Length - 1] + "", 0f, _is_power: false));
 					}
 					if (MainPage._power_count[3] > 0)
 					{
