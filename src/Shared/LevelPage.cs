@@ -405,7 +405,7 @@ namespace Shared
                 {
                     spriteBatch.Draw(_textures[4], _chest_reward[i].Location, null, Color.White, 0, Vector2(_textures[4].Width / 2, _textures[4].Height / 2), 0.7F, SpriteEffects.None, 0);
                     spriteBatch.DrawString(gameFont, text_reward[i], _chest_reward[i].Location + Vector2(0, -60), ColorUpdate(79, 47, 43, 255), 0, new Vector2(gameFont.MeasureString(text_reward[i]).X / 2.0f, gameFont.MeasureString(text_reward[i]).Y / 2.0f), 0.45f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(_textures[13], _chest_reward[i].Location + Vector2(0, 15), new Microsoft.Xna.Framework.Rectangle?(GamePlay._sprites["power" + _source_string[i]]._source), Color.White, GamePlay._sprites["power" + _source_string[i]].angle, GamePlay._sprites["power" + _source_string[i]].center, 0.75F, SpriteEffects.None, 0);
+                    spriteBatch.Draw(_textures[13], _chest_reward[i].Location + Vector2(0, 15), GamePlay._sprites["power" + _source_string[i]]._source, Color.White, GamePlay._sprites["power" + _source_string[i]].angle, GamePlay._sprites["power" + _source_string[i]].center, 0.75F, SpriteEffects.None, 0);
                     str = _reward_count[i] + "";
                     DrawNumberWithPlus(str, "reward_", _chest_reward[i].Location + Vector2(30 - str.Length * 9, 50), 0.45f, 18);
                 }
@@ -457,8 +457,7 @@ namespace Shared
             // Clears the sprite table before reloading, so repeated calls do not add the same
             // frame names twice.
             GamePlay._sprites.Clear();
-            new PList();
-            PList frames = new PList();
+            PList frames;
             string[] filenames = { "_images.xml", "animation.xml", "numbers.xml", "num.xml" };
             for (int i = 0; i < filenames.Length; i++)
             {
@@ -488,8 +487,7 @@ namespace Shared
         }
         private void LoadNewPlist()
         {
-            new PList();
-            PList frames = new PList();
+            PList frames;
             string[] filenames = { "480X320_3.xml" };
             for (int i = 0; i < filenames.Length; i++)
             {
@@ -525,7 +523,7 @@ namespace Shared
             int image_height = 750;
             // Background tiles are 750 px tall. The first starts at y = 50 so its bottom meets the
             // 800 px screen edge, and each next tile sits directly above the previous one.
-            int y_previous = 800 - image_height;
+            int y_previous = Device_Height - image_height;
             // The tile count must cover the highest scroll (CurrentYCord up to 56500) or the top
             // of the map shows no background.
             int[] source_rect_index = { 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0, 1, 2, 3, 0 };
@@ -533,7 +531,7 @@ namespace Shared
             {
                 // Tiles are drawn 1 px taller than their spacing, so rounding during scroll leaves
                 // no gap between them. The four atlas strips repeat in order 0 to 3.
-                spriteBatch.Draw(_backGround, Rectangle(0, (int)(y_previous + CurrentYCord), image_width, image_height + 1), new Microsoft.Xna.Framework.Rectangle?(_background_source[source_rect_index[i]]), Color.White);
+                spriteBatch.Draw(_backGround, Rectangle(0, (int)(y_previous + CurrentYCord), image_width, image_height + 1), _background_source[source_rect_index[i]], Color.White);
                 y_previous = y_previous - image_height;
             }
             if (icon_transparency != 0)
@@ -551,7 +549,7 @@ namespace Shared
             {
                 spriteBatch.Draw(_textures[3], Vector2(360, 100), Color.White);
                 // The fill width grows 4.1 px per star, so 20 stars gives 82 px.
-                spriteBatch.Draw(_textures[6], Vector2(375, 181), new Microsoft.Xna.Framework.Rectangle?(Rectangle(0, 0,(int)(collected_star * 4.1f), _textures[6].Height)), Color.White);
+                spriteBatch.Draw(_textures[6], Vector2(375, 181), Rectangle(0, 0,(int)(collected_star * 4.1f), _textures[6].Height), Color.White);
                 spriteBatch.DrawString(gameFont, collected_star + "/20", Vector2(375 + (_textures[6].Width - 0.4f * gameFont.MeasureString(collected_star + "/20").X) / 2, 183), Color.White, 0, Vector2(0, 0), 0.4f, SpriteEffects.None, 0);
                 spriteBatch.Draw(star[0], Vector2(372, 192), null, Color.White, 0, Vector2(star[0].Width / 2, star[0].Height / 2), 0.225f, SpriteEffects.None, 0);
             }
@@ -651,7 +649,7 @@ namespace Shared
         private void DrawHelp()
         {
             spriteBatch.Draw(screenManager.blank, Rectangle(0, 0, Device_Width, Device_Height), Color.Black * 0.8f);
-            spriteBatch.Draw(_textures[10], Vector2(Device_Width / 2, Device_Height / 2 + 80) + _tweenObject.Location, new Microsoft.Xna.Framework.Rectangle?(Rectangle(0, 460, _textures[0].Width, 200)), Color.White, 0, Vector2(_textures[0].Width / 2, 100), Vector2(0.6F, 0.6F), SpriteEffects.None, 0);
+            spriteBatch.Draw(_textures[10], Vector2(Device_Width / 2, Device_Height / 2 + 80) + _tweenObject.Location, Rectangle(0, 460, _textures[0].Width, 200), Color.White, 0, Vector2(_textures[0].Width / 2, 100), Vector2(0.6F, 0.6F), SpriteEffects.None, 0);
 
             Vector2 Location = Vector2(0,  + 30);
             string[] power_string = { "Rotor", "Bomb", "Collect_Color_Blast" };
@@ -661,7 +659,7 @@ namespace Shared
                 if (is_active_power[i])
                 {
                     spriteBatch.Draw(_textures[2], Vector2(158 + (i * 95) - 15, 467)  + Location, null, Color.White, 0, Vector2(_textures[2].Width / 2, _textures[2].Height / 2), 0.6f, SpriteEffects.None, 0);
-                    spriteBatch.Draw(_textures[13], Vector2(158 + (i * 95) - 15, 467)  + Location, new Microsoft.Xna.Framework.Rectangle?(GamePlay._sprites[power_string[i]]._source), Color.White, GamePlay._sprites[power_string[i]].angle, GamePlay._sprites[power_string[i]].center, ex_scale[i], SpriteEffects.None, 0);
+                    spriteBatch.Draw(_textures[13], Vector2(158 + (i * 95) - 15, 467)  + Location, GamePlay._sprites[power_string[i]]._source, Color.White, GamePlay._sprites[power_string[i]].angle, GamePlay._sprites[power_string[i]].center, ex_scale[i], SpriteEffects.None, 0);
                     if (selected_power[i])
                     {
                         spriteBatch.Draw(GamePlay.Instance._assets[9], Vector2(168 + (i * 95), 480)  + Location, null, Color.White, 0, Vector2(GamePlay.Instance._assets[9].Width / 2, GamePlay.Instance._assets[9].Height / 2), 0.65f, SpriteEffects.None, 0);
@@ -1005,7 +1003,7 @@ namespace Shared
                 if (is_active_power[i])
                 {
                     spriteBatch.Draw(_textures[2], Vector2(158 + (i * 95) - 15, 467)  + Location, null, Color.White, 0, Vector2(_textures[2].Width / 2, _textures[2].Height / 2), 0.6f + extra_scale, SpriteEffects.None, 0);
-                    spriteBatch.Draw(_textures[13], Vector2(158 + (i * 95) - 15, 467)  + Location, new Microsoft.Xna.Framework.Rectangle?(GamePlay._sprites[power_string[i]]._source), Color.White, GamePlay._sprites[power_string[i]].angle, GamePlay._sprites[power_string[i]].center, ex_scale[i] + extra_scale, SpriteEffects.None, 0);
+                    spriteBatch.Draw(_textures[13], Vector2(158 + (i * 95) - 15, 467)  + Location, GamePlay._sprites[power_string[i]]._source, Color.White, GamePlay._sprites[power_string[i]].angle, GamePlay._sprites[power_string[i]].center, ex_scale[i] + extra_scale, SpriteEffects.None, 0);
                     if (selected_power[i])
                     {
                         spriteBatch.Draw(GamePlay.Instance._assets[9], Vector2(168 + (i * 95), 480)  + Location, null, Color.White, 0, Vector2(GamePlay.Instance._assets[9].Width / 2, GamePlay.Instance._assets[9].Height / 2), 0.65f, SpriteEffects.None, 0);
