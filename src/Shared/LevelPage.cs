@@ -278,9 +278,9 @@ namespace Shared
                 this.TotalStars = this.TotalStars + MainPage.Instance.adventure_starList_[i-1] ;
                 
             }
-            if (screenManager._activiy.myfacebookvar.profilePicture != null)
+            if (screenManager._activity.myfacebookvar.profilePicture != null)
             {
-                this.fb_picture = screenManager._activiy.myfacebookvar.profilePicture;
+                this.fb_picture = screenManager._activity.myfacebookvar.profilePicture;
                 // Scales the profile picture so its longer side becomes 60 px. 120 × 80 gives 0.5.
                 if (fb_picture.Width > fb_picture.Height)
                 {
@@ -555,7 +555,7 @@ namespace Shared
             }
            
             //fb login logout in below the gift button
-            if (screenManager._activiy.myfacebookvar.login_status_button == 0)
+            if (screenManager._activity.myfacebookvar.login_status_button == 0)
             {
                 spriteBatch.Draw(fb[0], Vector2(320, 240), Color.White);
             }
@@ -621,7 +621,7 @@ namespace Shared
             {
                 spriteBatch.DrawString(gameFont, "" + MainPage.TotalCoins, Vector2(320, 20), ColorUpdate(79, 47, 43, 255), 0, new Vector2(0, 0), 0.6f, SpriteEffects.None, 0);
             }
-            if (screenManager.Is_Any_Vidoe_Ad_Available())
+            if (screenManager.Is_Any_Video_Ad_Available())
             {
                 _video_ad.Draw(gameTime, spriteBatch, screenManager, Vector2(60, 760));
                 spriteBatch.DrawString(gameFont, "Free", Vector2(39, 741), Color.Black * 0.5f, 0, Vector2(0, 0), 0.45f, SpriteEffects.None, 0);
@@ -632,12 +632,12 @@ namespace Shared
             fb_scale = MainPage.Instance.fb_scale;
             y_gap_fb = MainPage.Instance.y_gap_fb;
             button_text = MainPage.Instance.button_text;
-            if (screenManager._activiy.myfacebookvar.fb_login_start)
+            if (screenManager._activity.myfacebookvar.fb_login_start)
             {
                 spriteBatch.Draw(screenManager.blank, Rectangle(0,0,Device_Width,Device_Height), Color.Black * 0.9f);
                 spriteBatch.Draw(GamePlay.Instance.SpriteArray[20], Vector2((Device_Width-GamePlay.Instance.SpriteArray[20].Width)/2,(Device_Height-GamePlay.Instance.SpriteArray[20].Height)/2), Color.White);
-                spriteBatch.DrawString(gameFont, screenManager._activiy.myfacebookvar.connecting_status, Vector2((Device_Width - fb_scale * gameFont.MeasureString(screenManager._activiy.myfacebookvar.connecting_status).X) / 2+30, y_gap_fb), Color.White, 0f, Vector2(0, 0), fb_scale, SpriteEffects.None, 0);
-                if (screenManager._activiy.myfacebookvar.is_successful_connected)
+                spriteBatch.DrawString(gameFont, screenManager._activity.myfacebookvar.connecting_status, Vector2((Device_Width - fb_scale * gameFont.MeasureString(screenManager._activity.myfacebookvar.connecting_status).X) / 2+30, y_gap_fb), Color.White, 0f, Vector2(0, 0), fb_scale, SpriteEffects.None, 0);
+                if (screenManager._activity.myfacebookvar.is_successful_connected)
                 {
                     spriteBatch.Draw(GamePlay.Instance.SpriteArray[16], Rectangle((Device_Width-160)/2+10,615,160,60), Color.White);
                     spriteBatch.DrawString(gameFont, button_text, Vector2(10+(Device_Width - 0.55f * gameFont.MeasureString(button_text).X) / 2, 629), Color.Black, 0f, Vector2(0, 0), 0.55f, SpriteEffects.None, 0);
@@ -1025,7 +1025,7 @@ namespace Shared
             }
         }
         #endregion
-        #region Update Fucntions
+        #region Update Functions
         public override void Update(GameTime gameTime)
         {
             if (ScreenManager.isNewVersionAvailable)
@@ -1177,7 +1177,7 @@ namespace Shared
                 screenManager.Do_full_screen();
             });
             // Android dialogs have to be shown on the UI thread, not the game loop thread.
-            this.screenManager._activiy.RunOnUiThread(() =>
+            this.screenManager._activity.RunOnUiThread(() =>
             {
                 alert.Show();
             });
@@ -1199,15 +1199,15 @@ namespace Shared
                                 // While the Facebook connect overlay is up, only its confirm
                                 // button reacts. It clears the overlay state and ReInitialize
                                 // reloads the profile picture.
-                                if (screenManager._activiy.myfacebookvar.fb_login_start)
+                                if (screenManager._activity.myfacebookvar.fb_login_start)
                                 {
-                                    if (screenManager._activiy.myfacebookvar.is_successful_connected)
+                                    if (screenManager._activity.myfacebookvar.is_successful_connected)
                                     {
                                         if (screenManager.checkPoints(Rectangle((Device_Width -160)/2+10, 615, 160, 60)))
                                         {
-                                            screenManager._activiy.myfacebookvar.fb_login_start = false;
-                                            screenManager._activiy.myfacebookvar.connecting_status = "";
-                                            screenManager._activiy.myfacebookvar.is_successful_connected = false;
+                                            screenManager._activity.myfacebookvar.fb_login_start = false;
+                                            screenManager._activity.myfacebookvar.connecting_status = "";
+                                            screenManager._activity.myfacebookvar.is_successful_connected = false;
                                             ReInitialize();
                                         }
                                     }
@@ -1216,7 +1216,7 @@ namespace Shared
                                 {
                                     if (screenManager.checkPoints(Vector2(320, 240), fb[0].Width, fb[0].Height))
                                     {
-                                        screenManager._activiy.myfacebookvar.LoginToFacebook();
+                                        screenManager._activity.myfacebookvar.LoginToFacebook();
                                     }
                                     else if (screenManager.checkPoints(Vector2(320, 310), fb[2].Width, fb[2].Height))
                                     {
@@ -1372,11 +1372,11 @@ namespace Shared
                                         }
                                         else if (screenManager.checkPoints(Rectangle(85, 5, 65, 65)))
                                         {
-                                            MainPage.Instance.UpdteButtons(5);
+                                            MainPage.Instance.UpdateButtons(5);
                                         }
                                         else if (screenManager.checkPoints(Rectangle(165, 5, 65, 65)))
                                         {
-                                            MainPage.Instance.UpdteButtons(6);
+                                            MainPage.Instance.UpdateButtons(6);
                                         }
                                         else if (isStarChestOpen && screenManager.checkPoints(Rectangle(375, 181, _textures[6].Width, _textures[6].Height)))
                                         {

@@ -101,7 +101,7 @@ namespace Shared
         }
 
         /// <summary>5 turns the sound on or off, 6 the music; the choice is saved.</summary>
-        public void UpdteButtons(int button_number)
+        public void UpdateButtons(int button_number)
         {
             int index = button_number == 5 ? 0 : 1;
             settingArray[index] = 1 - settingArray[index];

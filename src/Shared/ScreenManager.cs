@@ -38,7 +38,7 @@ namespace Shared
         public Texture2D blank;
         /// <summary>The sheet the digit sprites of DrawNumber sit on.</summary>
         public Texture2D numbers;
-        public Activity1 _activiy;
+        public Activity1 _activity;
         public AdManager _ads;
         public CoinReward _coin_reward = new CoinReward();
         GameScreen currentScreen;
@@ -47,7 +47,7 @@ namespace Shared
 
         public ScreenManager(Game game) : base(game)
         {
-            _activiy = Activity1._instance;
+            _activity = Activity1._instance;
             _ads = new AdManager(this);
         }
 
@@ -185,7 +185,7 @@ namespace Shared
             return _ads.rewardedVideo.IsLoaded;
         }
 
-        public bool Is_Any_Vidoe_Ad_Available()
+        public bool Is_Any_Video_Ad_Available()
         {
             return IsRewardLoaded();
         }
@@ -200,7 +200,7 @@ namespace Shared
             {
                 free_coins = false;
                 GamePlay.Instance.is_free_power = false;
-                Toast.MakeText(_activiy, "No video is available now", ToastLength.Short).Show();
+                Toast.MakeText(_activity, "No video is available now", ToastLength.Short).Show();
             }
         }
 
@@ -212,18 +212,18 @@ namespace Shared
 
         public void ShowExitDialog()
         {
-            AlertDialog.Builder alert = new AlertDialog.Builder(_activiy);
+            AlertDialog.Builder alert = new AlertDialog.Builder(_activity);
             alert.SetTitle("Exit");
             alert.SetMessage("Do you want to exit the game?");
-            alert.SetPositiveButton("Yes", (sender, args) => _activiy.Finish());
+            alert.SetPositiveButton("Yes", (sender, args) => _activity.Finish());
             alert.SetNegativeButton("No", (sender, args) => Do_full_screen());
-            _activiy.RunOnUiThread(() => alert.Show());
+            _activity.RunOnUiThread(() => alert.Show());
         }
 
         /// <summary>Hides the system bars again after a dialog.</summary>
         public void Do_full_screen()
         {
-            _activiy.Window.AddFlags(Android.Views.WindowManagerFlags.Fullscreen);
+            _activity.Window.AddFlags(Android.Views.WindowManagerFlags.Fullscreen);
         }
     }
 }

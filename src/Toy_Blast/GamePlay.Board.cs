@@ -50,7 +50,7 @@ namespace Toy_Blast
         Rectangle gameBackgroundSource;
         public static int levelNumber;
         int worldNumber;
-        int calCulateLevel;
+        int calculateLevel;
         public static int leftGap;
         public static int upperGap;
         public static int imageWidth = 50;
@@ -76,7 +76,7 @@ namespace Toy_Blast
         public SpineAnimation _video_ad;
         SpineAnimation panda_game;
         SpineAnimation panda_game_goal;
-        SpineAnimation caterpiller;
+        SpineAnimation caterpillar;
         SpineAnimation _bonus_time;
         SpineAnimation _hand_spine;
         Xml_Animation _color_effect;
@@ -230,7 +230,7 @@ namespace Toy_Blast
         {
             panda_game = new SpineAnimation(Vector2(60, 60), "panda_ani2", 0, 0, true);
             panda_game_goal = new SpineAnimation(Vector2(240, 300), "panda_ani3", 0, 0, true);
-            caterpiller = new SpineAnimation(Vector2(240, 760), "mmc", 0, 0, true);
+            caterpillar = new SpineAnimation(Vector2(240, 760), "mmc", 0, 0, true);
             _bonus_time = new SpineAnimation(Vector2(240, 400), "logo", 0, 0, false);
             _hand_spine = new SpineAnimation(Vector2(240, 400), "ui_tuto_hand", 0, 0, true);
             _butter_fly = new Xml_Animation(0, 0, "effects_ladybugEffect_", true);

@@ -217,9 +217,9 @@ namespace Toy_Blast
 				}
 				total += levels_per_world[i];
 			}
-			// calCulateLevel is the level number within the world, using a fixed block of 48
+			// calculateLevel is the level number within the world, using a fixed block of 48
 			// levels per world, not the counts in the table above.
-			calCulateLevel = levelNumber - (worldNumber - 1) * 48;
+			calculateLevel = levelNumber - (worldNumber - 1) * 48;
 		}
 
 		private void Load_BackGround(string path)
@@ -247,7 +247,7 @@ namespace Toy_Blast
 			_gametime = gameTime;
 			_butter_fly.Update();
 			_ice_shine.Update();
-			caterpiller.Update(gameTime);
+			caterpillar.Update(gameTime);
 			if (isCreateIce && _ice_create.Update())
 			{
 				Instance.IceCreationComplete();
@@ -412,7 +412,7 @@ namespace Toy_Blast
 				}
 				for (int i = 0; i < items_to_shoot.Count; i++)
 				{
-					if (items_to_shoot[i].comlpete.is_finished)
+					if (items_to_shoot[i].complete.is_finished)
 					{
 						screenManager.tweenManager.killTarget(items_to_shoot[i]._position);
 						_Bubble_matrix[items_to_shoot[i].row, items_to_shoot[i].col] = true;

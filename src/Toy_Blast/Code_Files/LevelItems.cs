@@ -126,7 +126,7 @@ namespace Toy_Blast.Code_Files
     class ShootItem
     {
         public TweenObject _position = new TweenObject();
-        public OnComlpete comlpete = new OnComlpete();
+        public OnComlpete complete = new OnComlpete();
         public int row;
         public int col;
     }
